@@ -79,7 +79,7 @@ namespace SensorPloter
 			this._settings = initialSettings;
 			this.cmbPortName.Items.Clear();
 			ComboBox.ObjectCollection items = this.cmbPortName.Items;
-			object[] puertos = this.GetPuertos();
+			object[] puertos = GetPuertos();
 			items.AddRange(puertos);
 			// Text is set instead of SelectedIndex, so a stored port that is absent from the list
 			// still shows.
@@ -167,7 +167,7 @@ namespace SensorPloter
 		{
 			this.cmbPortName.Items.Clear();
 			ComboBox.ObjectCollection items = this.cmbPortName.Items;
-			object[] puertos = this.GetPuertos();
+			object[] puertos = GetPuertos();
 			items.AddRange(puertos);
 		}
 
@@ -185,7 +185,7 @@ namespace SensorPloter
 			base.Close();
 		}
 
-		public string[] GetPuertos()
+		public static string[] GetPuertos()
 		{
 			string[] portNames = SerialPort.GetPortNames();
 			for (int i = 0; i < (int)portNames.Length; i++)

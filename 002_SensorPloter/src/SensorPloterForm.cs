@@ -101,25 +101,15 @@ namespace SensorPloter
 
 		private void btnConnect_Click(object sender, EventArgs e)
 		{
-			SerialPort port = null;
 			try
 			{
-				port = new SerialPort(this._settings.PortName, this._settings.BaudRate, this._settings.Parity, this._settings.DataBits, this._settings.StopBits);
-				port.Handshake = this._settings.Handshake;
-				port.ReadTimeout = this._settings.ReadTimeout;
-				port.WriteTimeout = this._settings.WriteTimeout;
-				port.Open();
+				this._port = this._settings.OpenPort();
 			}
 			catch (Exception exception)
 			{
-				if (port != null)
-				{
-					port.Dispose();
-				}
 				MessageBox.Show(exception.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				return;
 			}
-			this._port = port;
 			this._pending = "";
 			this.tmrRead.Start();
 			this.ShowStatus();

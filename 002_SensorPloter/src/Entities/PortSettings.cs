@@ -18,11 +18,33 @@ namespace SensorPloter.Entities
         public int WriteTimeout { get; set; } = SerialPort.InfiniteTimeout;
 
         /// <summary>
-        /// Every field is a value or an immutable string, so a member-wise copy is independent.
+        /// Every field is a value or an immutable string, so a member-wise copy is independent; it
+        /// keeps the runtime type of a derived class.
         /// </summary>
         public PortSettings Clone()
         {
             return (PortSettings)this.MemberwiseClone();
+        }
+
+        /// <summary>
+        /// Opens a port with these settings; throws when it can't be opened.
+        /// </summary>
+        public SerialPort OpenPort()
+        {
+            SerialPort port = new SerialPort(this.PortName, this.BaudRate, this.Parity, this.DataBits, this.StopBits);
+            try
+            {
+                port.Handshake = this.Handshake;
+                port.ReadTimeout = this.ReadTimeout;
+                port.WriteTimeout = this.WriteTimeout;
+                port.Open();
+            }
+            catch
+            {
+                port.Dispose();
+                throw;
+            }
+            return port;
         }
     }
 }
