@@ -1219,6 +1219,10 @@ namespace TSv1.Controls
 		#region Overrides
 		protected override void OnResize (EventArgs e)
 		{
+			// Under Mono the handle that TextFont creates in the constructor raises a resize
+			// before the scroll bar exists; the layout is done once it does.
+			if(_vScrollBar == null)
+				return;
 			if(_autoBytesPerLine)
 				_AutoBytesPerLineUpdate();
 			_ScrollUpdate();
