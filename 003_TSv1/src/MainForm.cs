@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using System.Linq;
+using SensorPloter;
 using TSv1.Controls;
 using TSv1.Dialogs;
 using TSv1.Entities;
