@@ -53,6 +53,26 @@ namespace Tests
             return texts;
         }
 
+        /// <summary>
+        /// Shows dialog, lets fill set its fields and clicks OK, then Cancel. Returns whether OK
+        /// left the dialog open, the messages it showed and the dialog's result.
+        /// </summary>
+        public static (bool stayedOpen, List<string> messages, DialogResult result) ApplyThenCancel(Form dialog, Action fill)
+        {
+            bool stayedOpen = false;
+            List<string> messages = null;
+            WhenShown(f => f == dialog, d =>
+            {
+                fill();
+                messages = CloseNextMessageBox();
+                Find<Button>(d, "btnApply").PerformClick();
+                stayedOpen = d.Visible;
+                Find<Button>(d, "btncancel").PerformClick();
+            });
+            DialogResult result = dialog.ShowDialog();
+            return (stayedOpen, messages, result);
+        }
+
         public static bool IsMessageBox(Form form)
         {
             return form.GetType().Name == "MessageBoxForm";

@@ -46,7 +46,7 @@ namespace Tests
                 });
                 Find<Button>(form, "btnSettings").PerformClick();
 
-                Assert.Equal(new DialogSettings(new PortSettings()).GetPuertos(), listed);
+                Assert.Equal(DialogSettings.GetPuertos(), listed);
                 Assert.Equal("/dev/ttyUSB9", ((PortSettings)Field(form, "_settings")).PortName);
                 Assert.Contains("/dev/ttyUSB9", Find<Label>(form, "lblStatus").Text);
             }
@@ -56,20 +56,10 @@ namespace Tests
         public void EmptyPortNameIsRefusedAndTheDialogStaysOpen()
         {
             var dialog = new DialogSettings(new PortSettings { PortName = "COM7" });
-            bool openAfterError = false;
-            List<string> messages = null;
-            WhenShown<DialogSettings>(d =>
-            {
-                Find<ComboBox>(d, "cmbPortName").Text = " ";
-                messages = CloseNextMessageBox();
-                Find<Button>(d, "btnApply").PerformClick();
-                openAfterError = d.Visible;
-                Find<Button>(d, "btncancel").PerformClick();
-            });
+            var shown = ApplyThenCancel(dialog, () => Find<ComboBox>(dialog, "cmbPortName").Text = " ");
 
-            Assert.Equal(DialogResult.Cancel, dialog.ShowDialog());
-            Assert.True(openAfterError);
-            Assert.Equal(new[] { "Port name can not be empty" }, messages);
+            Assert.Equal((true, DialogResult.Cancel), (shown.stayedOpen, shown.result));
+            Assert.Equal(new[] { "Port name can not be empty" }, shown.messages);
         }
 
         [Fact]
