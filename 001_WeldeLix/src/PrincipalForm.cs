@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using avrdudess;
+using SensorPloter;
 
 namespace WeldeLix
 {
@@ -155,7 +156,7 @@ namespace WeldeLix
             if (chpgb.Checked == true)
             {
                 this.Hide();
-                GenericPloter.GenericPloterForm GP = new GenericPloter.GenericPloterForm();
+                SensorPloter.SensorPloterForm GP = new SensorPloter.SensorPloterForm();
                 if (Properties.Settings.Default["Language"] != null && !string.IsNullOrEmpty(Properties.Settings.Default["Language"].ToString()))
                 {
                     GP.Language = Properties.Settings.Default["Language"].ToString();
