@@ -190,19 +190,22 @@ namespace Tests
         }
 
         [Fact]
-        public void TabsSelectionAndSizeComeBackUnlessSaveTabsIsOff()
+        public void TabsInStripOrderSelectionAndSizeComeBackUnlessSaveTabsIsOff()
         {
             var form = StartTerminal();
             AddPort(form, TcpServer, FreePort(), "uno");
             AddPort(form, TcpServer, FreePort(), "dos");
+            AddPort(form, TcpServer, FreePort(), "tres");
             Tabs(form).SelectedIndex = 1;
+            ClickMenu(form, "cerrarToolStripMenuItem");
+            AddPort(form, TcpServer, FreePort(), "cuatro");
             form.Size = new System.Drawing.Size(2000, 900);
             var size = form.Size;
             form.Close();
 
             var again = StartTerminal();
-            Assert.Equal(new[] { " TCP  - uno", " TCP  - dos" }, Titles(again));
-            Assert.Equal(1, Tabs(again).SelectedIndex);
+            Assert.Equal(new[] { " TCP  - uno", " TCP  - tres", " TCP  - cuatro" }, Titles(again));
+            Assert.Equal(2, Tabs(again).SelectedIndex);
             Assert.Equal(size, again.Size);
 
             // The only control for SaveTabs is the designer-hidden toolbar's Settings button.

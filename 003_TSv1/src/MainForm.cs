@@ -88,14 +88,14 @@ namespace TSv1
             {
                 // All is used only to visit every key; the lambda must keep returning true or the
                 // remaining tabs would be neither saved nor disconnected.
-                this._openedPages.Keys.All(o =>
+                this._openedPages.Keys.OrderBy(o => this.tabControl1.TabPages.IndexOf(this._openedPages[o])).All(o =>
                 {
                     this.settings.Pages.Add(o.GetSettings());
                     o.Disconnect();
                     return true;
                 });
-                // The index is saved in the same order the pages were added, which is the order
-                // MainForm_Load restores them.
+                // The pages are saved in the tab strip's order, which is the order MainForm_Load
+                // restores them, so the saved index names the same page.
                 this.settings.SelectedPage = this.tabControl1.SelectedIndex;
             }
             this.settings.MainWindow = WindowSize.GetFromWindow(this);
