@@ -2,6 +2,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using TSv1.Controls;
 using Xunit;
@@ -70,6 +71,38 @@ namespace Tests
                 Assert.True(viewer.ShowHexData);
                 Assert.False(viewer.ShowTextData);
                 form.Refresh();
+            }
+        }
+
+        [Fact]
+        public void NothingIsSelectedOrCopiedBeforeTheUserSelects()
+        {
+            Clipboard.SetText("antes");
+            using (var viewer = new DataViewer())
+            {
+                Keys(viewer, System.Windows.Forms.Keys.C);
+                var data = new MemoryDataProvider();
+                data.AddBytes(Encoding.ASCII.GetBytes("Hola mundo!"));
+                viewer.DataProvider = data;
+                Keys(viewer, System.Windows.Forms.Keys.C);
+
+                Assert.Equal("antes", Clipboard.GetText());
+            }
+        }
+
+        [Fact]
+        public void LinesOfMoreThan255BytesAreDrawn()
+        {
+            using (var viewer = new DataViewer { BytesPerLine = 300, Size = new Size(400, 100) })
+            using (var bitmap = new Bitmap(400, 100))
+            using (var graphics = Graphics.FromImage(bitmap))
+            {
+                var paint = Task.Run(() => Call(viewer, "OnPaint", new PaintEventArgs(graphics, viewer.ClientRectangle)));
+                bool drawn = paint.Wait(5000);
+                // A paint that has not ended is ended here, before the graphics are disposed.
+                viewer.BytesPerLine = 1;
+                paint.Wait();
+                Assert.True(drawn);
             }
         }
     }

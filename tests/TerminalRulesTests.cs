@@ -24,7 +24,7 @@ namespace Tests
             Assert.Equal(new byte[] { 4, 5, 6 }, data.ReadBytes(12, 10));
             Assert.Null(data.ReadBytes(15, 1));
             data.Clear();
-            Assert.Equal(new[] { (-1, 10), (9, 5), (0, 15) }, events);
+            Assert.Equal(new[] { (0, 10), (10, 5), (0, 15) }, events);
             Assert.Null(data.ReadBytes(0, 1));
         }
 

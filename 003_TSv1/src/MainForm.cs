@@ -135,13 +135,15 @@ namespace TSv1
 
         private void tlButAdd_Click(object sender, EventArgs e)
         {
-            SettingsDialog settingsDialog = new SettingsDialog(new PortSettings());
-            if (settingsDialog.ShowDialog() != DialogResult.OK)
+            using (SettingsDialog settingsDialog = new SettingsDialog(new PortSettings()))
             {
-                return;
-            }
+                if (settingsDialog.ShowDialog() != DialogResult.OK)
+                {
+                    return;
+                }
 
-            AddTab(new SerialTabControl(settingsDialog.PortSettings), true);
+                AddTab(new SerialTabControl(settingsDialog.PortSettings), true);
+            }
         }
 
         private void newTabControl_PortNameChanged(object sender, EventArgs e)
@@ -264,13 +266,15 @@ namespace TSv1
 
         private void agregarToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            SettingsDialog settingsDialog = new SettingsDialog(new PortSettings());
-            if (settingsDialog.ShowDialog() != DialogResult.OK)
+            using (SettingsDialog settingsDialog = new SettingsDialog(new PortSettings()))
             {
-                return;
-            }
+                if (settingsDialog.ShowDialog() != DialogResult.OK)
+                {
+                    return;
+                }
 
-            AddTab(new SerialTabControl(settingsDialog.PortSettings), true);
+                AddTab(new SerialTabControl(settingsDialog.PortSettings), true);
+            }
         }
 
         private void graficarToolStripMenuItem_Click(object sender, EventArgs e)

@@ -16,9 +16,9 @@ namespace TSv1.Controls {
         protected abstract void ClearBytes();
 
         public virtual void AddBytes(byte[] bytes) {
-            // Length is read before appending, so the event reports the index of the last existing
-            // byte, not the first new one: 10 bytes plus 5 gives (9, 5). When empty it gives -1.
-            int oldEndPosition = GetLength() - 1;
+            // Length is read before appending, so the event reports the index of the first new
+            // byte: 10 bytes plus 5 gives (10, 5). When empty it gives 0.
+            int oldEndPosition = GetLength();
             AppendBytes(bytes);
             if (DataHasChanged != null)
                 DataHasChanged(oldEndPosition, bytes.Length);
@@ -28,7 +28,7 @@ namespace TSv1.Controls {
         /// The event reports count, not bytes.Length, since only that slice is appended.
         /// </summary>
         public virtual void AddBytes(byte[] bytes, int offset, int count) {
-            int oldEndPosition = GetLength() - 1;
+            int oldEndPosition = GetLength();
             AppendBytes(bytes, offset, count);
             if (DataHasChanged != null)
                 DataHasChanged(oldEndPosition, count);

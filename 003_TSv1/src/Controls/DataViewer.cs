@@ -264,7 +264,8 @@ namespace TSv1.Controls
 				_strFormat = new StringFormat(StringFormat.GenericTypographic);
 				_strFormat.FormatFlags = StringFormatFlags.MeasureTrailingSpaces; //This is to ensure spaces also get measured.
 				//Calculate the size of a character taking into account the font. This will be used on the calculations.
-				_charSize = CreateGraphics().MeasureString("A", _Font, 100, _strFormat);
+				using(Graphics g = CreateGraphics())
+					_charSize = g.MeasureString("A", _Font, 100, _strFormat);
 				
 				//Calculate the size of the margin
 				_margin = (int)(_charSize.Width*2.5);
@@ -397,9 +398,9 @@ namespace TSv1.Controls
 			None
 		}
 
-		SelectionType _selectionType;
-		int _selectionIndexStart = 3;
-		int _selectionIndexEnd = 61;
+		SelectionType _selectionType = SelectionType.None;
+		int _selectionIndexStart = -1;
+		int _selectionIndexEnd = -1;
 		/// <summary>
 		/// Used when selecting data (mousedown possibly) to store the start of the selection up until the end is known (or is this necessary?)
 		/// </summary>
@@ -548,7 +549,7 @@ namespace TSv1.Controls
 					if(_DataProvider == null || _DataProvider.GetLength() == 0)
 						break;
 
-					this.SelectMakeSelection(0, (_DataProvider.GetLength() - 1), SelectionType.Hex);
+					this.SelectMakeSelection(0, (_DataProvider.GetLength() - 1), _ShowHexData ? SelectionType.Hex : SelectionType.Text);
 					break;
 				}
 				case MenuComandType.SelectNone:
@@ -589,6 +590,8 @@ namespace TSv1.Controls
 
 		void MenuCreateAndAdd()
 		{
+			if(_embeddedContextMenu != null)
+				_embeddedContextMenu.Dispose();
 			_embeddedContextMenu = new ContextMenu();
 			//Write commands
 			_embeddedContextMenu.MenuItems.Add(new MenuItem("Copy",new EventHandler(MenuItemClick), Shortcut.CtrlC){Tag = MenuComandType.Copy});
@@ -697,9 +700,9 @@ namespace TSv1.Controls
 					type = SelectionType.Text;
 				}else
 				{
-					// bytePosition is already below _bytesPerLine here, so this Min leaves it as
-					// it is.
-					bytePosition = Math.Min((int)bytePosition, this._bytesPerLine);
+					// With the text column hidden, a point past the last hex byte is pulled back to
+					// the last byte of its line.
+					bytePosition = Math.Min((int)bytePosition, this._bytesPerLine - 1);
 					type = SelectionType.Hex;
 				}
 			}
@@ -1219,6 +1222,7 @@ namespace TSv1.Controls
 		#region Overrides
 		protected override void OnResize (EventArgs e)
 		{
+			base.OnResize (e);
 			// Under Mono the handle that TextFont creates in the constructor raises a resize
 			// before the scroll bar exists; the layout is done once it does.
 			if(_vScrollBar == null)
@@ -1245,10 +1249,12 @@ namespace TSv1.Controls
 				r.DrawBackground(e.Graphics, this.ClientRectangle);
 				Rectangle rc = r.GetBackgroundContentRectangle(e.Graphics, this.ClientRectangle);
 				// The themed frame is kept, and only its content area is filled with BackColor.
-				e.Graphics.FillRectangle(new SolidBrush(backColor), rc);
+				using(SolidBrush brush = new SolidBrush(backColor))
+					e.Graphics.FillRectangle(brush, rc);
 
 			}else{
-				e.Graphics.FillRectangle(new SolidBrush(BackColor),ClientRectangle);
+				using(SolidBrush brush = new SolidBrush(BackColor))
+					e.Graphics.FillRectangle(brush,ClientRectangle);
 				ControlPaint.DrawBorder3D(e.Graphics, this.ClientRectangle, Border3DStyle.Sunken);
 			}
 		}
@@ -1261,7 +1267,8 @@ namespace TSv1.Controls
 
 			// Drawing is clipped to the inner area so the themed border painted in
 			// OnPaintBackground stays visible.
-			pe.Graphics.Clip = new Region(new Rectangle(ClientRectangle.X + _dMargin, ClientRectangle.Y + _dMargin, ClientRectangle.Width - _dMargin*2, ClientRectangle.Height - _dMargin*2));
+			using(Region clip = new Region(new Rectangle(ClientRectangle.X + _dMargin, ClientRectangle.Y + _dMargin, ClientRectangle.Width - _dMargin*2, ClientRectangle.Height - _dMargin*2)))
+				pe.Graphics.Clip = clip;
 			float xLeft = 0;
 
 			//Header Row
@@ -1278,9 +1285,7 @@ namespace TSv1.Controls
 				if(this._ShowLineNumber)
 					xLeft = _lineNoDigits*_charSize.Width + _margin;
 
-				// The byte counter is a byte, so i wraps at 256. If _bytesPerLine went above 255,
-				// this loop would never end.
-				for(byte i=0; i<_bytesPerLine; i++)
+				for(int i=0; i<_bytesPerLine; i++)
 				{
 					pe.Graphics.DrawString(i.ToString("00"),this._Font, this._SelectionTextBrush,xLeft + i*3 * _charSize.Width, _dMargin + ((string.IsNullOrEmpty(_header != null ? _header.Trim() : _header))?0:_charSize.Height));
 				}
@@ -1289,7 +1294,8 @@ namespace TSv1.Controls
 				{
 					// The divider sits halfway into the margin between the hex and text columns.
 					float rightClip = xLeft +  (_bytesPerLine*3 -0.5f) * this._charSize.Width + _margin/2.0f;
-					pe.Graphics.DrawLine(new Pen(this._SelectionPaleBrush.Color), rightClip, 0, rightClip, ClientRectangle.Height);
+					using(Pen pen = new Pen(this._SelectionPaleBrush.Color))
+						pe.Graphics.DrawLine(pen, rightClip, 0, rightClip, ClientRectangle.Height);
 				}
 			}
 
