@@ -166,17 +166,18 @@ namespace WeldeLix
             }
             if (chpsb.Checked == true)
             {
-                // An exception from creating or showing the sensor form is caught here and not
-                // propagated.
+                // An exception from creating or showing the sensor form is caught here, shown to
+                // the user, and the launcher comes back.
                 try
                 {
                     this.Hide();
                     SensorPloter.SensorPloterForm gp = new SensorPloter.SensorPloterForm();
                     gp.ShowDialog();
                     this.Show();
-                }catch(Exception)
+                }catch(Exception ex)
                 {
-
+                    this.Show();
+                    MessageBox.Show(ex.Message);
                 }
             }
             if (chav.Checked == true)
@@ -188,9 +189,10 @@ namespace WeldeLix
                     AVR_ud.ShowDialog();
                     this.Show();
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-
+                    this.Show();
+                    MessageBox.Show(ex.Message);
                 }
             }
             

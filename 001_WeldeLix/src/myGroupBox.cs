@@ -44,18 +44,20 @@ namespace WeldeLix {
             tagRect.Height = tagSize.Height;
 
             // Must follow the border draw: this blanks the line behind the caption.
-            e.Graphics.FillRectangle(
-                new SolidBrush(this.BackColor),
-                tagRect
-            );
+            using (SolidBrush backBrush = new SolidBrush(this.BackColor))
+                e.Graphics.FillRectangle(
+                    backBrush,
+                    tagRect
+                );
 
             // Draw the text
-            e.Graphics.DrawString(
-                this.Text,
-                this.Font,
-                new SolidBrush(this.ForeColor),
-                tagRect
-            );
+            using (SolidBrush textBrush = new SolidBrush(this.ForeColor))
+                e.Graphics.DrawString(
+                    this.Text,
+                    this.Font,
+                    textBrush,
+                    tagRect
+                );
         }
     }
 }
