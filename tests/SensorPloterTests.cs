@@ -112,6 +112,21 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void LabelsInsideAPanelAreTranslatedToo()
+        {
+            using (var about = new DialogAboutForm())
+            {
+                var label = Find<Label>(about, "lblAbout");
+                var panel = new Panel();
+                about.Controls.Add(panel);
+                panel.Controls.Add(label);
+                LanguageConfig.ChangeLanguage("es-MX", about);
+
+                Assert.Contains("Graficador", label.Text);
+            }
+        }
+
         [Theory]
         [InlineData("1,2.5", new[] { 1.0, 2.5 })]
         [InlineData("1;-2", new[] { 1.0, -2 })]

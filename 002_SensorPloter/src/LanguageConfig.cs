@@ -26,8 +26,13 @@ namespace SensorPloter
                 }
                 else if (c is MenuStrip) ChangeLanguage((c as MenuStrip).Items, resources, language);
                 else if (c is ToolStrip) ChangeLanguage((c as ToolStrip).Items, resources, language);
-                else resources.ApplyResources(c, c.Name,
+                else
+                {
+                    // Panels and tab controls are translated, and then the controls they hold.
+                    resources.ApplyResources(c, c.Name,
                     new CultureInfo(language));
+                    ChangeLanguage(c.Controls, resources, language);
+                }
             }
         }
 
@@ -45,8 +50,13 @@ namespace SensorPloter
                 }
                 else if (c is MenuStrip) ChangeLanguage((c as MenuStrip).Items, resources, language);
                 else if (c is ToolStrip) ChangeLanguage((c as ToolStrip).Items, resources, language);
-                else resources.ApplyResources(c, c.Name,
+                else
+                {
+                    // Panels and tab controls are translated, and then the controls they hold.
+                    resources.ApplyResources(c, c.Name,
                     new CultureInfo(language));
+                    ChangeLanguage(c.Controls, resources, language);
+                }
             }
         }
 
