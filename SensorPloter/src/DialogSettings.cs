@@ -78,64 +78,53 @@ namespace SensorPloter
 			initialSettings = initialSettings.Clone();
 			this._settings = initialSettings;
 			this.cmbPortName.Items.Clear();
-			ComboBox.ObjectCollection items = this.cmbPortName.Items;
-			object[] puertos = GetPuertos();
-			items.AddRange(puertos);
+			this.cmbPortName.Items.AddRange(GetPuertos());
 			// Text is set instead of SelectedIndex, so a stored port that is absent from the list
 			// still shows.
 			this.cmbPortName.Text = initialSettings.PortName;
 			this.cmbParity.Items.Clear();
-			ComboBox.ObjectCollection items2 = this.cmbParity.Items;
-			puertos = Enum.GetNames(typeof(Parity));
-			items2.AddRange(puertos);
+			this.cmbParity.Items.AddRange(Enum.GetNames(typeof(Parity)));
 			// IndexOf gives -1 for a name not in the list, and SelectedIndex -1 leaves the box
 			// with no selection.
 			this.cmbParity.SelectedIndex = this.cmbParity.Items.IndexOf(initialSettings.Parity.ToString());
 			this.cmbDataBits.SelectedIndex = this.cmbDataBits.Items.IndexOf(initialSettings.DataBits.ToString());
 			this.cmbBaud.Text = initialSettings.BaudRate.ToString();
 			this.cmbFlow.Items.Clear();
-			ComboBox.ObjectCollection items3 = this.cmbFlow.Items;
-			puertos = Enum.GetNames(typeof(Handshake));
-			items3.AddRange(puertos);
+			this.cmbFlow.Items.AddRange(Enum.GetNames(typeof(Handshake)));
 			this.cmbFlow.SelectedIndex = this.cmbFlow.Items.IndexOf(initialSettings.Handshake.ToString());
 			this.cmbStopBits.Items.Clear();
-			ComboBox.ObjectCollection items4 = this.cmbStopBits.Items;
-			puertos = Enum.GetNames(typeof(StopBits));
-			items4.AddRange(puertos);
+			this.cmbStopBits.Items.AddRange(Enum.GetNames(typeof(StopBits)));
 			this.cmbStopBits.SelectedIndex = this.cmbStopBits.Items.IndexOf(initialSettings.StopBits.ToString());
 		}
 
 		private void btnApply_Click(object sender, EventArgs e)
 		{
-			// num records which step is running so the catch can focus the field that failed: 0
+			// step records which part is running so the catch can focus the field that failed: 0
 			// baud, 1 data bits/flow/parity, 2 port name/stop bits.
-			int num = 0;
+			int step = 0;
 			try
 			{
-				num = 0;
 				// Convert.ToInt32 throws on empty or non-numeric text and on values beyond the int
 				// range.
 				this._settings.BaudRate = Convert.ToInt32(this.cmbBaud.Text.Trim());
-				num = 1;
+				step = 1;
 				this._settings.DataBits = Convert.ToInt32(this.cmbDataBits.Text);
 				// Enum.Parse ignores case; an empty or unknown name throws.
 				this._settings.Handshake = (Handshake)Enum.Parse(typeof(Handshake), this.cmbFlow.Text, true);
 				this._settings.Parity = (Parity)Enum.Parse(typeof(Parity), this.cmbParity.Text, true);
-				num = 2;
+				step = 2;
 				if (string.IsNullOrEmpty(this.cmbPortName.Text.Trim()))
 				{
 					throw new Exception("Port name can not be empty");
 				}
 				this._settings.PortName = this.cmbPortName.Text.Trim();
-				this._settings.ReadTimeout = this._settings.ReadTimeout;
 				this._settings.StopBits = (StopBits)Enum.Parse(typeof(StopBits), this.cmbStopBits.Text, true);
-				this._settings.WriteTimeout = this._settings.WriteTimeout;
 			}
 			catch (Exception exception)
 			{
 				// Fields set before the failure keep their new values, and the dialog stays open
 				// for correction.
-				switch (num)
+				switch (step)
 				{
 				case 0:
 				{
@@ -166,9 +155,7 @@ namespace SensorPloter
 		private void btnRefresh_Click(object sender, EventArgs e)
 		{
 			this.cmbPortName.Items.Clear();
-			ComboBox.ObjectCollection items = this.cmbPortName.Items;
-			object[] puertos = GetPuertos();
-			items.AddRange(puertos);
+			this.cmbPortName.Items.AddRange(GetPuertos());
 		}
 
 		private void DialogSettings_Load(object sender, EventArgs e)
@@ -188,12 +175,12 @@ namespace SensorPloter
 		public static string[] GetPuertos()
 		{
 			string[] portNames = SerialPort.GetPortNames();
-			for (int i = 0; i < (int)portNames.Length; i++)
+			for (int i = 0; i < portNames.Length; i++)
 			{
 				string item = portNames[i];
 				// When the last character is not a digit, exactly one character is dropped, so
 				// "COM3x" is listed as "COM3".
-				if ((item[item.Length - 1] < '0' ? true : item[item.Length - 1] > '9'))
+				if (item[item.Length - 1] < '0' || item[item.Length - 1] > '9')
 				{
 					item = item.Remove(item.Length - 1);
 				}

@@ -104,20 +104,20 @@ namespace TSv1.Dialogs
 
 		private void btnApply_Click(object sender, EventArgs e)
 		{
-			// num records which step is running so the catch can focus the field that failed: 0
+			// step records which part is running so the catch can focus the field that failed: 0
 			// baud, 1 data bits/flow/parity, 2 port name/stop bits, 3 host, 4 TCP port.
-			int num = 0;
+			int step = 0;
 			try
 			{
 				if (this.cmbKind.SelectedIndex == KindSerial)
 				{
-					num = 0;
+					step = 0;
 					this._settings.BaudRate = Convert.ToInt32(this.cmbBaud.Text.Trim());
-					num = 1;
+					step = 1;
 					this._settings.DataBits = Convert.ToInt32(this.cmbDataBits.Text);
 					this._settings.Handshake = (Handshake)Enum.Parse(typeof(Handshake), this.cmbFlow.Text, true);
 					this._settings.Parity = (Parity)Enum.Parse(typeof(Parity), this.cmbParity.Text, true);
-					num = 2;
+					step = 2;
 					if (string.IsNullOrEmpty(this.cmbPortName.Text.Trim()))
 					{
 						throw new Exception("Port name can not be empty");
@@ -127,12 +127,12 @@ namespace TSv1.Dialogs
 				}
 				else
 				{
-					num = 3;
+					step = 3;
 					if (this.cmbKind.SelectedIndex == KindTcpClient && string.IsNullOrEmpty(this.txtHost.Text.Trim()))
 					{
 						throw new Exception("Host can not be empty");
 					}
-					num = 4;
+					step = 4;
 					int tcpPort = Convert.ToInt32(this.txtTcpPort.Text.Trim());
 					if (tcpPort < 1 || tcpPort > 65535)
 					{
@@ -149,7 +149,7 @@ namespace TSv1.Dialogs
 			{
 				// The dialog stays open for correction, with the failing field focused.
 				Control[] fields = new Control[] { this.cmbBaud, this.cmbDataBits, this.cmbPortName, this.txtHost, this.txtTcpPort };
-				fields[num].Focus();
+				fields[step].Focus();
 				MessageBox.Show(exception.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				return;
 			}
