@@ -76,11 +76,6 @@ namespace TSv1
 
         private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            foreach (var form in Application.OpenForms)
-            {
-                var f = (Form)form;
-            }
-
             // The list is cleared on every close, so with SaveTabs off an empty page list is
             // written and the next start opens no tabs.
             this.settings.Pages.Clear();
