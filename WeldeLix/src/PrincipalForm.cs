@@ -256,15 +256,15 @@ namespace WeldeLix
         /// </summary>
         private void CheckboxMark(string gbox, string chk)
         {
-            foreach (var parent in Controls)
+            foreach (Control parent in Controls)
             {
-                if (((Control)parent).Name.Equals(gbox))
+                if (parent.Name.Equals(gbox))
                 {
-                    foreach (var child in ((Control)parent).Controls)
+                    foreach (Control child in parent.Controls)
                     {
                         if (child.GetType() == typeof(CheckBox))
                         {
-                            if (((Control)child).Name.Equals(chk))
+                            if (child.Name.Equals(chk))
                             {
                                 ((CheckBox)child).Checked = true;
                             }

@@ -702,7 +702,7 @@ namespace TSv1.Controls
 				{
 					// With the text column hidden, a point past the last hex byte is pulled back to
 					// the last byte of its line.
-					bytePosition = Math.Min((int)bytePosition, this._bytesPerLine - 1);
+					bytePosition = Math.Min(bytePosition, this._bytesPerLine - 1);
 					type = SelectionType.Hex;
 				}
 			}
@@ -880,7 +880,7 @@ namespace TSv1.Controls
 					// column it started in, and only the end index moves.
 					int indexUp = GetByteIndexFromCoord(e.X, e.Y, ref _selectionType, true);
 					//Scroll if needed (makes selection easier)
-					int indexLine= (int)(indexUp/_bytesPerLine);
+					int indexLine= indexUp/_bytesPerLine;
 					if(indexLine < _startLine)
 						_vScrollBar.Value = indexLine;
 					else if(indexLine > (_startLine+_linesViewable))
