@@ -36,11 +36,11 @@ namespace SensorPloter
             }
         }
 
-        public static void ChangeLanguage(String language, UserControl UserControl)
+        public static void ChangeLanguage(String language, UserControl userControl)
         {
             ComponentResourceManager resources =
-                new ComponentResourceManager(UserControl.GetType());
-            foreach (Control c in UserControl.Controls)
+                new ComponentResourceManager(userControl.GetType());
+            foreach (Control c in userControl.Controls)
             {
                 if (c is GroupBox)
                 {
